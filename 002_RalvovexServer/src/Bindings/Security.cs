@@ -1,0 +1,9 @@
+namespace Ralvovex.Server.Bindings
+{
+    /// <summary>
+    /// Declares no members, so instances carry no state or behaviour.
+    /// </summary>
+    public class Security
+    {
+    }
+}
