@@ -1,0 +1,7 @@
+namespace MP.Karvonite {
+    
+    public enum EndChangeAction {
+        
+        Commit,
+    }
+}

@@ -1,0 +1,9 @@
+namespace MP.Karvonite {
+    
+    public enum ExistingFileAction {
+        
+        Abort,
+        
+        Overwrite,
+    }
+}

@@ -1,0 +1,9 @@
+namespace MP.Karvonite {
+    
+    public enum ObjectSpaceOpenMode {
+        
+        ReadOnly,
+        
+        ReadWrite,
+    }
+}
