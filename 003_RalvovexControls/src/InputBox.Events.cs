@@ -45,7 +45,7 @@ namespace Ralvovex.Controls
                 } else if (InputType == InputBoxType.UInteger)    { Value = Convert.ToUInt32(MessageValue.Text);
                 } else if (InputType == InputBoxType.ULong)       { Value = Convert.ToUInt64(MessageValue.Text);
                 } else if (InputType == InputBoxType.Float)       { Value = Convert.ToSingle(MessageValue.Text);
-                } else if (InputType == InputBoxType.Decimal)     { Value = Convert.ToDouble(MessageValue.Text);
+                } else if (InputType == InputBoxType.Double)      { Value = Convert.ToDouble(MessageValue.Text);
                 } else if (InputType == InputBoxType.Decimal)     { Value = decimal.Parse(MessageValue.Text); }
             } catch {
                 e.IsValid = false;

@@ -1,0 +1,15 @@
+namespace Ralvovex.Controls
+{
+    /// <summary>
+    /// How a ComparisonBinding compares the bound value with its Comparand.
+    /// </summary>
+    public enum ComparisonOperators
+    {
+        EQ,
+        NEQ,
+        LT,
+        LTE,
+        GT,
+        GTE
+    }
+}
