@@ -48,9 +48,12 @@ namespace Ralvovex.Server.Licensing.Bindings
             MaxConnections = 0x400;
             MaxReceivedMessageSize = 0x10000L;
             PortSharingEnabled = false;
-            ReliableSession.Enabled = false;
-            ReliableSession.InactivityTimeout = new TimeSpan(6000000000L);
-            ReliableSession.Ordered = false;
+            if (ReliableSession != null)
+            {
+                ReliableSession.Enabled = false;
+                ReliableSession.InactivityTimeout = new TimeSpan(6000000000L);
+                ReliableSession.Ordered = false;
+            }
             TransactionFlow = true;
             TransactionProtocol = TransactionProtocol.Default;
             TransferMode = System.ServiceModel.TransferMode.Buffered;

@@ -56,7 +56,7 @@ namespace Ralvovex.Server.Licensing.Bindings
 
             TransactionFlow = true;
 
-            this.Security = Ralvovex.Server.Licensing.Bindings.Security.CreateLicenseServerWSHTTPSecuritySecurity();
+            this.Security.Mode = System.ServiceModel.SecurityMode.None;
         }
     }
 }
