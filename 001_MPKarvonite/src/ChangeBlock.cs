@@ -44,11 +44,10 @@ namespace MP.Karvonite {
         }
         
         /// <summary>
-        /// Undoes newest first. The foreach casts each entry to ObjectChange, so any other Change
-        /// type in the stack throws InvalidCastException.
+        /// Undoes newest first.
         /// </summary>
         internal void Undo() {
-            foreach (ObjectChange change in changes) {
+            foreach (Change change in changes) {
                 change.Undo();
             }
         }

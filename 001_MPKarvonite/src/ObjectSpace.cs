@@ -59,7 +59,7 @@ namespace MP.Karvonite {
         /// </summary>
         void ICollection.CopyTo(Array array, int index) {
             if ((this.State == ObjectSpaceState.Open)) {
-                IList List = new List<object>(this);
+                IList List = this.GetPublicObjectList();
                 List.CopyTo(array, index);
             }
         }
@@ -222,7 +222,7 @@ namespace MP.Karvonite {
         
         public void CopyTo(object[] array, int arrayIndex) {
             if ((State == ObjectSpaceState.Open)) {
-                IList list = new List<object>(this);
+                IList list = this.GetPublicObjectList();
                 list.CopyTo(array, arrayIndex);
             }
         }
@@ -251,14 +251,15 @@ namespace MP.Karvonite {
         }
         
         /// <summary>
-        /// Requires a closed space, because Add only works while open; a null items sequence
-        /// produces an empty library.
+        /// Requires a closed space, because Dump opens the new library itself; a null items
+        /// sequence produces an empty library.
         /// </summary>
         public void Dump(string path, IEnumerable<object> items, Action<int> onProgress) {
-            // Creates the file, overwriting any existing one, then adds the items and saves and
-            // closes, so the space is closed again afterward.
+            // Creates the file, overwriting any existing one, opens it read-write, then adds the
+            // items and saves and closes, so the space is closed again afterward.
             ObjectSpaceHelper.CheckClosed(this);
             this.CreateObjectLibrary(path, ExistingFileAction.Overwrite);
+            this.Open(path, ObjectSpaceOpenMode.ReadWrite);
             if ((items != null)) {
                 foreach (object item in items)
                 {

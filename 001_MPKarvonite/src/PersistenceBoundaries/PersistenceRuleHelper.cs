@@ -7,7 +7,7 @@ namespace MP.Karvonite.PersistenceBoundaries {
     
     internal static class PersistenceRuleHelper {
         
-        const BindingFlags bindingFlagsForDeclaredDataMember = (BindingFlags.DeclaredOnly | 
+        internal const BindingFlags bindingFlagsForDeclaredDataMember = (BindingFlags.DeclaredOnly | 
                 (BindingFlags.Instance | 
                 (BindingFlags.Public | BindingFlags.NonPublic)));
         

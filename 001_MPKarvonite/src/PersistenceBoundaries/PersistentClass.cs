@@ -42,15 +42,15 @@ namespace MP.Karvonite.PersistenceBoundaries
 
 		/// <summary>
 		/// Walks from this class up to its root, inserting at the front, so the root's fields come
-		/// first. Within a class, however, the order comes out reversed: declared fields A, B
-		/// become B, A.
+		/// first. Each class's own fields are inserted last to first, so they keep their declared
+		/// order.
 		/// </summary>
 		void InitializeFields()
 		{
 			List<PersistentField> list = new List<PersistentField>();
 			for (PersistentClass pclass = this; pclass != null; pclass = pclass.baseClass)
 			{
-				for (int i = 0; i < pclass.DeclaredFields.Count; i++)
+				for (int i = pclass.DeclaredFields.Count - 1; i >= 0; i--)
 				{
 					list.Insert(0, pclass.DeclaredFields[i]);
 				}
@@ -64,7 +64,7 @@ namespace MP.Karvonite.PersistenceBoundaries
 			List<PersistentProperty> list = new List<PersistentProperty>();
 			for (PersistentClass pclass = this; pclass != null; pclass = pclass.baseClass)
 			{
-				for (int i = 0; i < pclass.DeclaredProperties.Count; i++)
+				for (int i = pclass.DeclaredProperties.Count - 1; i >= 0; i--)
 				{
 					list.Insert(0, pclass.DeclaredProperties[i]);
 				}

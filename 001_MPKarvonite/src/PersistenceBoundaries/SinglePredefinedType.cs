@@ -33,7 +33,7 @@ namespace MP.Karvonite.PersistenceBoundaries {
         }
         
         internal override string Serialize(object instance) {
-            return ((float)(instance)).ToString(NumberFormatInfo.InvariantInfo);
+            return ((float)(instance)).ToString("R", NumberFormatInfo.InvariantInfo);
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace MP.Karvonite {
+    
+    internal enum ObjectLibraryAccessMode {
+        
+        ReadOnly,
+        
+        ReadWrite,
+    }
+}

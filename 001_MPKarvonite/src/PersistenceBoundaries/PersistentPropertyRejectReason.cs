@@ -1,0 +1,25 @@
+namespace MP.Karvonite.PersistenceBoundaries {
+    
+    internal enum PersistentPropertyRejectReason {
+        
+        None,
+        
+        ReadOnly,
+        
+        Static,
+        
+        ExplicitInterfaceMember,
+        
+        MultidimensionalArray,
+        
+        JaggedArray,
+        
+        UnsupportedCollectionItemType,
+        
+        UnsupportedDictionaryKeyType,
+        
+        UnsupportedDictionaryValueType,
+        
+        UnsupportedType,
+    }
+}

@@ -1,0 +1,9 @@
+namespace MP.Karvonite.PersistenceBoundaries {
+    
+    internal enum PersistentTypeKind {
+        
+        Class,
+        
+        Structure,
+    }
+}
