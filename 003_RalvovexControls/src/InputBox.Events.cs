@@ -63,7 +63,7 @@ namespace Ralvovex.Controls
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            if (!IsDialog) FinishedAction(Value);
+            if (!IsDialog) FinishedAction(null);
             Result = MessageBoxResult.Cancel;
             this.Close();
         }
@@ -167,25 +167,25 @@ namespace Ralvovex.Controls
         public static object ShowDialog(string Message, bool ShowInTaskbar) {
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, "Input", InputBoxType.String, "", "", "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, bool ShowInTaskbar) {
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, "Input", InputBoxType.String, "", "", "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(string Message, string Caption, bool ShowInTaskbar) {
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, Caption, InputBoxType.String, "", "", "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, string Caption, bool ShowInTaskbar) {
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, Caption, InputBoxType.String, "", "", "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(string Message, string Caption, bool ShowInTaskbar,
@@ -193,7 +193,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, "", "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, string Caption, bool ShowInTaskbar,
@@ -201,7 +201,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, "", "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(string Message, string Caption, bool ShowInTaskbar,
@@ -209,7 +209,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, string Caption, bool ShowInTaskbar,
@@ -217,7 +217,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, "", 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(string Message, string Caption, bool ShowInTaskbar,
@@ -225,7 +225,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, MessageIcon, 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, string Caption, bool ShowInTaskbar,
@@ -233,7 +233,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, MessageIcon, 0, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(string Message, string Caption, bool ShowInTaskbar,
@@ -242,7 +242,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, MessageIcon, MinWidth, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, string Caption, bool ShowInTaskbar,
@@ -251,7 +251,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, MessageIcon, MinWidth, MessageBoxOptions.None, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(string Message, string Caption, bool ShowInTaskbar,
@@ -260,7 +260,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(null, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, MessageIcon, MinWidth, Options, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         public static object ShowDialog(Window Owner, string Message, string Caption, bool ShowInTaskbar,
@@ -269,7 +269,7 @@ namespace Ralvovex.Controls
             InputBox IB = new InputBox(Owner, Message, ShowInTaskbar, Caption, InputType,
                                        InputFormat, TitleIcon, MessageIcon, MinWidth, Options, null);
             IB.ShowDialog();
-            return IB.Value;
+            return IB.Result == MessageBoxResult.OK ? IB.Value : null;
         }
 
         #endregion

@@ -72,6 +72,7 @@ namespace Ralvovex.Controls
                 );
                 Icon = Imaging.CreateBitmapSourceFromHIcon(AssocIcon.Handle, Int32Rect.Empty,
                                                            BitmapSizeOptions.FromEmptyOptions());
+                AssocIcon.Dispose();
             }
 
             if (MessageIcon == "") {

@@ -61,6 +61,7 @@ namespace Ralvovex.Controls
                 icon.Handle,
                 Int32Rect.Empty,
                 System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            icon.Dispose();
 
             // A null owner is allowed. The CenterScreen placement set in the XAML then stays in
             // effect.
