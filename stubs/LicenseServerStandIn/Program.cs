@@ -1,4 +1,4 @@
-// A stand-in for the licence server that 002_RalvovexServer's LicenseServerClient talks to. The real
+// A stand-in for the licence server that Ralvovex.Server's LicenseServerClient talks to. The real
 // server is not part of this project. This one always refuses, whatever the key: no licence key
 // exists here, none is made, and no licence check can pass against it. It listens on 127.0.0.1 only.
 //
