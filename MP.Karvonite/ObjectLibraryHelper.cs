@@ -27,7 +27,7 @@ namespace MP.Karvonite {
         /// 4096, a length of 5000 gives 8192 and a length of 4096 gives 8192.
         /// </summary>
         internal static long GetOptimalChunkCapacity(long length) {
-            return System.Convert.ToInt64((decimal.Truncate((length / ObjectLibrary.ObjectLibraryBasicChunkLength)) + 1) * ObjectLibrary.ObjectLibraryBasicChunkLength);
+            return (((length / ObjectLibrary.ObjectLibraryBasicChunkLength) + 1) * ObjectLibrary.ObjectLibraryBasicChunkLength);
         }
     }
 }

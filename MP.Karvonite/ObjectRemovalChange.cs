@@ -1,5 +1,4 @@
 namespace MP.Karvonite {
-    using System;
     
     /// <summary>
     /// Undoing a removal adds the item back through the processor.
@@ -10,7 +9,7 @@ namespace MP.Karvonite {
 
         private readonly object item;
         
-        internal ObjectRemovalChange(ObjectSlotProcessor processor, Object item) {
+        internal ObjectRemovalChange(ObjectSlotProcessor processor, object item) {
             this.processor = processor;
             this.item = item;
         }

@@ -59,8 +59,8 @@ namespace MP.Karvonite {
         /// </summary>
         void ICollection.CopyTo(Array array, int index) {
             if ((this.State == ObjectSpaceState.Open)) {
-                IList List = this.GetPublicObjectList();
-                List.CopyTo(array, index);
+                IList list = this.GetPublicObjectList();
+                list.CopyTo(array, index);
             }
         }
         
@@ -86,8 +86,7 @@ namespace MP.Karvonite {
             }
             // Takes a snapshot copy, so the caller can enumerate or remove items without touching
             // the processor's enumeration.
-            List<object> list = new List<object>(this.processor.EnumerateObjects(ObjectSlotFilter.PublicOnly));
-            return list;
+            return new List<object>(this.processor.EnumerateObjects(ObjectSlotFilter.PublicOnly));
         }
         
         /// <summary>
@@ -176,7 +175,7 @@ namespace MP.Karvonite {
         public void Clear() {
             ObjectSpaceHelper.CheckOpen(this);
             ObjectSpaceHelper.CheckReadOnly(this);
-            List<Object> list = new List<object>(this);
+            List<object> list = new List<object>(this);
             for (int i = 0; (i < list.Count); i++)
             {
                 this.Remove(list[i]);

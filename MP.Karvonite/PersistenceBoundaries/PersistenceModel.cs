@@ -225,27 +225,27 @@ namespace MP.Karvonite.PersistenceBoundaries
 			add
 			{
 				EventHandler handler = this.initializingDataMembers;
-				EventHandler handler1;
+				EventHandler previous;
 				do
 				{
-					handler1 = handler;
-					EventHandler handler1a = (EventHandler)Delegate.Combine(handler1, value);
-					handler = Interlocked.CompareExchange(ref this.initializingDataMembers, handler1a, handler1);
+					previous = handler;
+					EventHandler updated = (EventHandler)Delegate.Combine(previous, value);
+					handler = Interlocked.CompareExchange(ref this.initializingDataMembers, updated, previous);
 				}
-				while (handler != handler1);
+				while (handler != previous);
 			}
 			remove
 			{
 				EventHandler handler = this.initializingDataMembers;
-				EventHandler handler1;
+				EventHandler previous;
 				do
 				{
-					handler1 = handler;
-					EventHandler handler1a = (EventHandler)Delegate.Remove(handler1, value);
-					handler = Interlocked.CompareExchange(ref this.initializingDataMembers, handler1a, handler1);
+					previous = handler;
+					EventHandler updated = (EventHandler)Delegate.Remove(previous, value);
+					handler = Interlocked.CompareExchange(ref this.initializingDataMembers, updated, previous);
 				}
-				while (handler != handler1);
-			}   
+				while (handler != previous);
+			}
 		}
 
 		internal event EventHandler InitializedPersistentTypes
@@ -253,26 +253,26 @@ namespace MP.Karvonite.PersistenceBoundaries
 			add
 			{
 				EventHandler handler = this.initializedPersistentTypes;
-				EventHandler handler1;
+				EventHandler previous;
 				do
 				{
-					handler1 = handler;
-					EventHandler handler1a = (EventHandler)Delegate.Combine(handler1, value);
-					handler = Interlocked.CompareExchange(ref this.initializedPersistentTypes, handler1a, handler1);
+					previous = handler;
+					EventHandler updated = (EventHandler)Delegate.Combine(previous, value);
+					handler = Interlocked.CompareExchange(ref this.initializedPersistentTypes, updated, previous);
 				}
-				while (handler != handler1);
+				while (handler != previous);
 			}
 			remove
 			{
 				EventHandler handler = this.initializedPersistentTypes;
-				EventHandler handler1;
+				EventHandler previous;
 				do
 				{
-					handler1 = handler;
-					EventHandler handler1a = (EventHandler)Delegate.Remove(handler1, value);
-					handler = Interlocked.CompareExchange(ref this.initializedPersistentTypes, handler1a, handler1);
+					previous = handler;
+					EventHandler updated = (EventHandler)Delegate.Remove(previous, value);
+					handler = Interlocked.CompareExchange(ref this.initializedPersistentTypes, updated, previous);
 				}
-				while (handler != handler1);
+				while (handler != previous);
 			}
 		}
 
@@ -281,26 +281,26 @@ namespace MP.Karvonite.PersistenceBoundaries
 			add
 			{
 				EventHandler handler = this.initializingPersistentTypes;
-				EventHandler handler1;
+				EventHandler previous;
 				do
 				{
-					handler1 = handler;
-					EventHandler handler1a = (EventHandler)Delegate.Combine(handler1, value);
-					handler = Interlocked.CompareExchange(ref this.initializingPersistentTypes, handler1a, handler1);
+					previous = handler;
+					EventHandler updated = (EventHandler)Delegate.Combine(previous, value);
+					handler = Interlocked.CompareExchange(ref this.initializingPersistentTypes, updated, previous);
 				}
-				while (handler != handler1);
+				while (handler != previous);
 			}
 			remove
 			{
 				EventHandler handler = this.initializingPersistentTypes;
-				EventHandler handler1;
+				EventHandler previous;
 				do
 				{
-					handler1 = handler;
-					EventHandler handler1a = (EventHandler)Delegate.Remove(handler1, value);
-					handler = Interlocked.CompareExchange(ref this.initializingPersistentTypes, handler1a, handler1);
+					previous = handler;
+					EventHandler updated = (EventHandler)Delegate.Remove(previous, value);
+					handler = Interlocked.CompareExchange(ref this.initializingPersistentTypes, updated, previous);
 				}
-				while (handler != handler1);
+				while (handler != previous);
 			}
 		}
 

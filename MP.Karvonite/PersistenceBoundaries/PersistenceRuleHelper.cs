@@ -20,7 +20,7 @@ namespace MP.Karvonite.PersistenceBoundaries {
         /// implements only ICollection&lt;T&gt; returns false.
         /// </summary>
         private static bool IsCollection(Type type, out Type itemType) {
-            Type genericCollectionType = null;
+            Type collectionInterface = null;
             itemType = null;
             Type[] interfaces = type.GetInterfaces();
             if ((Array.IndexOf(interfaces, typeof(global::System.Collections.IList)) >= 0)) {
@@ -32,20 +32,20 @@ namespace MP.Karvonite.PersistenceBoundaries {
                     if (((interfaceType.Assembly == PersistenceRuleHelper.genericCollectionType.Assembly) 
                                 && ((((interfaceType.Namespace + ".") + interfaceType.Name)) == PersistenceRuleHelper.genericCollectionType.FullName)))
                     {
-                        genericCollectionType = interfaceType;
+                        collectionInterface = interfaceType;
                         break;
                     }
                 }
             }
-            if ((genericCollectionType != null)) {
-                Type[] genericArguments = genericCollectionType.GetGenericArguments();
+            if ((collectionInterface != null)) {
+                Type[] genericArguments = collectionInterface.GetGenericArguments();
                 itemType = genericArguments[0];
             }
-            return (genericCollectionType != null);
+            return (collectionInterface != null);
         }
         
         private static bool IsDictionary(Type type, out Type keyType, out Type valueType) {
-            Type genericDictionaryType = null;
+            Type dictionaryInterface = null;
             keyType = null;
             valueType = null;
             Type[] interfaces = type.GetInterfaces();
@@ -54,16 +54,16 @@ namespace MP.Karvonite.PersistenceBoundaries {
                 if (((interfaceType.Assembly == PersistenceRuleHelper.genericDictionaryType.Assembly) 
                             && ((((interfaceType.Namespace + ".") + interfaceType.Name)) == PersistenceRuleHelper.genericDictionaryType.FullName)))
                 {
-                    genericDictionaryType = interfaceType;
+                    dictionaryInterface = interfaceType;
                     break;
                 }
             }
-            if ((genericDictionaryType != null)) {
-                Type[] genericArguments = genericDictionaryType.GetGenericArguments();
+            if ((dictionaryInterface != null)) {
+                Type[] genericArguments = dictionaryInterface.GetGenericArguments();
                 keyType = genericArguments[0];
                 valueType = genericArguments[1];
             }
-            return (genericDictionaryType != null);
+            return (dictionaryInterface != null);
         }
         
         /// <summary>
@@ -302,7 +302,7 @@ namespace MP.Karvonite.PersistenceBoundaries {
             // Value types and arrays can be created without a parameterless constructor.
             bool hasDefaultConstructor = ((type.IsValueType 
                         || type.IsArray) 
-                        || (PersistenceModelHelper.GetDefaultConstructor(type) != default(ConstructorInfo)));
+                        || (PersistenceModelHelper.GetDefaultConstructor(type) != null));
             if ((hasDefaultConstructor == false))
             {
                 return PersistentTypeRejectReason.NoDefaultConstructor;
@@ -322,8 +322,7 @@ namespace MP.Karvonite.PersistenceBoundaries {
             {
                 if ((customAttributes[i] != null))
                 {
-                    string AttributeAsString = customAttributes[i].ToString();
-                    if (AttributeAsString.Contains(text))
+                    if (customAttributes[i].ToString().Contains(text))
                     {
                         return true;
                     }

@@ -14,7 +14,7 @@ namespace MP.Karvonite.PersistenceBoundaries {
         internal PersistentField(PersistentType declaringType, XElement element) : 
                 base(declaringType, element) {
             this.FieldInfo = PersistenceModelHelper.GetDeclaredField(declaringType.SystemType, this.Name);
-            if ((this.FieldInfo == default(FieldInfo)))
+            if ((this.FieldInfo == null))
             {
                 PersistenceModel.ThrowInvalidModelException();
             }

@@ -18,9 +18,9 @@ namespace MP.Karvonite.PersistenceBoundaries
 				PersistenceModel.ThrowInvalidModelException();
 			}
 
-			// The out type is ignored; only a zero result counts as valid.
+			// The out type is ignored; only None counts as valid.
 			Type type;
-			if (PersistenceRuleHelper.CanBePersistentProperty(PropertyInfo, out type) != 0)
+			if (PersistenceRuleHelper.CanBePersistentProperty(PropertyInfo, out type) != PersistentPropertyRejectReason.None)
 			{
 				PersistenceModel.ThrowInvalidModelException();
 			}

@@ -33,7 +33,7 @@ namespace MP.Karvonite.PersistenceBoundaries
 				PersistenceModel.ThrowInvalidModelException();
 			}
 
-			if (PersistenceRuleHelper.CanBePersistentType(this.SystemType) != 0)
+			if (PersistenceRuleHelper.CanBePersistentType(this.SystemType) != PersistentTypeRejectReason.None)
 			{
 				PersistenceModel.ThrowInvalidModelException();
 			}
