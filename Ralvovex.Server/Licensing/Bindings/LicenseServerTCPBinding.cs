@@ -35,12 +35,12 @@ namespace Ralvovex.Server.Licensing.Bindings
         {
 
 
-            this.CloseTimeout = new TimeSpan(600000000L);
+            this.CloseTimeout = TimeSpan.FromMinutes(1);
             this.Name = "License Server TCP Binding";
             this.Namespace = "";
-            this.OpenTimeout = new TimeSpan(600000000L);
-            this.ReceiveTimeout = new TimeSpan(6000000000L);
-            this.SendTimeout = new TimeSpan(600000000L);
+            this.OpenTimeout = TimeSpan.FromMinutes(1);
+            this.ReceiveTimeout = TimeSpan.FromMinutes(10);
+            this.SendTimeout = TimeSpan.FromMinutes(1);
             HostNameComparisonMode = System.ServiceModel.HostNameComparisonMode.StrongWildcard;
             ListenBacklog = 0x80;
             MaxBufferPoolSize = 0x80000L;
@@ -51,7 +51,7 @@ namespace Ralvovex.Server.Licensing.Bindings
             if (ReliableSession != null)
             {
                 ReliableSession.Enabled = false;
-                ReliableSession.InactivityTimeout = new TimeSpan(6000000000L);
+                ReliableSession.InactivityTimeout = TimeSpan.FromMinutes(10);
                 ReliableSession.Ordered = false;
             }
             TransactionFlow = true;

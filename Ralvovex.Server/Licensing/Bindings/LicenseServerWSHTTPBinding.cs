@@ -38,19 +38,19 @@ namespace Ralvovex.Server.Licensing.Bindings
         private void SetDefaults()
         {
 
-            this.CloseTimeout = new TimeSpan(600000000L);
+            this.CloseTimeout = TimeSpan.FromMinutes(1);
             this.Name = "License Server WSHTTP Binding";
             this.Namespace = "";
-            this.OpenTimeout = new TimeSpan(600000000L);
-            this.ReceiveTimeout = new TimeSpan(600000000L);
-            this.SendTimeout = new TimeSpan(600000000L);
+            this.OpenTimeout = TimeSpan.FromMinutes(1);
+            this.ReceiveTimeout = TimeSpan.FromMinutes(1);
+            this.SendTimeout = TimeSpan.FromMinutes(1);
             AllowCookies = false;
             BypassProxyOnLocal = false;
             HostNameComparisonMode = System.ServiceModel.HostNameComparisonMode.StrongWildcard;
             MaxBufferPoolSize = 0x80000L;
             MaxReceivedMessageSize = 0x10000L;
             ReliableSession.Enabled = false;
-            ReliableSession.InactivityTimeout = new TimeSpan(6000000000L);
+            ReliableSession.InactivityTimeout = TimeSpan.FromMinutes(10);
             ReliableSession.Ordered = false;
             TextEncoding = Encoding.UTF8;
 
