@@ -237,11 +237,12 @@ namespace Ralvovex.Controls
         /// </summary>
         /// <param name="Message">A string that specifies the text to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(string Message)
+        public static MessageBoxResult Show(string Message)
         {
-            // The static "new" Show methods hide the inherited instance Show by name. Each returns
-            // only after the window closes. The bool? returned by ShowDialog is ignored, and
-            // Result carries the answer. The caption defaults to "Message" and the buttons to OK.
+            // The static Show methods take arguments, so they stand beside the inherited instance
+            // Show rather than hiding it. Each returns only after the window closes. The bool?
+            // returned by ShowDialog is ignored, and Result carries the answer. The caption
+            // defaults to "Message" and the buttons to OK.
             MessageBox msgbx = new MessageBox(null, Message, "Message", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None, MessageBoxOptions.None, null);
             msgbx.ShowDialog();
             return msgbx.Result;
@@ -253,7 +254,7 @@ namespace Ralvovex.Controls
         /// <param name="Owner">Window that will own the modal dialog box.</param>
         /// <param name="Message">A string that specifies the text to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(Window Owner, string Message)
+        public static MessageBoxResult Show(Window Owner, string Message)
         {
             // With an owner, the box centers on that window and stays above it.
             MessageBox msgbx = new MessageBox(Owner, Message, "Message", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None, MessageBoxOptions.None, null);
@@ -267,7 +268,7 @@ namespace Ralvovex.Controls
         /// <param name="Message">A string that specifies the text to display.</param>
         /// <param name="Caption">A string that specifies the title bar caption to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(string Message, string Caption)
+        public static MessageBoxResult Show(string Message, string Caption)
         {
             MessageBox msgbx = new MessageBox(null, Message, Caption, MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None, MessageBoxOptions.None, null);
             msgbx.ShowDialog();
@@ -281,7 +282,7 @@ namespace Ralvovex.Controls
         /// <param name="Message">A string that specifies the text to display.</param>
         /// <param name="Caption">A string that specifies the title bar caption to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(Window Owner, string Message, string Caption)
+        public static MessageBoxResult Show(Window Owner, string Message, string Caption)
         {
             MessageBox msgbx = new MessageBox(Owner, Message, Caption, MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None, MessageBoxOptions.None, null);
             msgbx.ShowDialog();
@@ -295,7 +296,7 @@ namespace Ralvovex.Controls
         /// <param name="Caption">A string that specifies the title bar caption to display.</param>
         /// <param name="Buttons">A MessageBoxButton value that specifies which button or buttons to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons)
+        public static MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons)
         {
             // With DefaultResult None, the constructor's fallback for this button set decides
             // which button Enter presses.
@@ -312,7 +313,7 @@ namespace Ralvovex.Controls
         /// <param name="Caption">A string that specifies the title bar caption to display.</param>
         /// <param name="Buttons">A MessageBoxButton value that specifies which button or buttons to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons)
+        public static MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons)
         {
             MessageBox msgbx = new MessageBox(Owner, Message, Caption, Buttons, MessageBoxImage.None, MessageBoxResult.None, MessageBoxOptions.None, null);
             msgbx.ShowDialog();
@@ -327,7 +328,7 @@ namespace Ralvovex.Controls
         /// <param name="Buttons">A MessageBoxButton value that specifies which button or buttons to display.</param>
         /// <param name="Icon">A MessageBoxImage value that specifies the icon to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon)
+        public static MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon)
         {
             // Icon values outside the four mapped ones show no image.
             MessageBox msgbx = new MessageBox(null, Message, Caption, Buttons, Icon, MessageBoxResult.None, MessageBoxOptions.None, null);
@@ -344,7 +345,7 @@ namespace Ralvovex.Controls
         /// <param name="Buttons">A MessageBoxButton value that specifies which button or buttons to display.</param>
         /// <param name="Icon">A MessageBoxImage value that specifies the icon to display.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon)
+        public static MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon)
         {
             MessageBox msgbx = new MessageBox(Owner, Message, Caption, Buttons, Icon, MessageBoxResult.None, MessageBoxOptions.None, null);
             msgbx.ShowDialog();
@@ -360,7 +361,7 @@ namespace Ralvovex.Controls
         /// <param name="Icon">A MessageBoxImage value that specifies the icon to display.</param>
         /// <param name="DefaultResult">A MessageBoxResult value that specifies the default result of the message box.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult)
+        public static MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult)
         {
             // DefaultResult also becomes the reported result when the window closes without a
             // button click.
@@ -379,7 +380,7 @@ namespace Ralvovex.Controls
         /// <param name="Icon">A MessageBoxImage value that specifies the icon to display.</param>
         /// <param name="DefaultResult">A MessageBoxResult value that specifies the default result of the message box.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult)
+        public static MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult)
         {
             MessageBox msgbx = new MessageBox(Owner, Message, Caption, Buttons, Icon, DefaultResult, MessageBoxOptions.None, null);
             msgbx.ShowDialog();
@@ -396,7 +397,7 @@ namespace Ralvovex.Controls
         /// <param name="DefaultResult">A MessageBoxResult value that specifies the default result of the message box.</param>
         /// <param name="Options">A MessageBoxOptions value object that specifies the options.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult, MessageBoxOptions Options)
+        public static MessageBoxResult Show(string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult, MessageBoxOptions Options)
         {
             // Options can right-align the text, mirror the window, or do both.
             MessageBox msgbx = new MessageBox(null, Message, Caption, Buttons, Icon, DefaultResult, Options, null);
@@ -415,7 +416,7 @@ namespace Ralvovex.Controls
         /// <param name="DefaultResult">A MessageBoxResult value that specifies the default result of the message box.</param>
         /// <param name="Options">A MessageBoxOptions value object that specifies the options.</param>
         /// <returns>A MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
-        public static new MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult, MessageBoxOptions Options)
+        public static MessageBoxResult Show(Window Owner, string Message, string Caption, MessageBoxButton Buttons, MessageBoxImage Icon, MessageBoxResult DefaultResult, MessageBoxOptions Options)
         {
             MessageBox msgbx = new MessageBox(Owner, Message, Caption, Buttons, Icon, DefaultResult, Options, null);
             msgbx.ShowDialog();
